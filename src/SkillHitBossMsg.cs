@@ -1,0 +1,9 @@
+/// <summary>
+/// Carries no data; only its type matters.
+/// </summary>
+public class SkillHitBossMsg
+{
+    public SkillHitBossMsg()
+    {
+    }
+}
