@@ -173,3 +173,16 @@ public class BossController : EnemyController,IDespawnHandler,ISpawnHandler
 
      }
 }
+
+public enum StateBossEnemy
+{
+    Start,
+    Idle,
+    Attack,
+    Died
+}
+
+public interface IStateBossEnemy
+{
+    void StartState();
+}

@@ -59,9 +59,10 @@ public class GameManager : ScreenController {
     void switchCharacter(SwitchedCharacterMsg message, object sender)
     {
         Destroy(characterObj);
-        // This uses the selected index plus one, while OnStartGame and Replay use the index
-        // itself; the new instance is also not parented under CharacterTransform.
-        characterObj = Instantiate(CharacterSetting.Instance.Character[DataManager.Instance.SelectedCharacterIndex+1].CharacterPrefab);
+        // The next character, wrapping to the first after the last.
+        DataManager.Instance.SelectedCharacterIndex = (DataManager.Instance.SelectedCharacterIndex + 1) % CharacterSetting.Instance.Character.Length;
+        characterObj = Instantiate(CharacterSetting.Instance.Character[DataManager.Instance.SelectedCharacterIndex].CharacterPrefab);
+        characterObj.GetComponent<Transform>().transform.SetParent(CharacterTransform.transform, false);
     }
 
     void OnDestroy() {

@@ -241,3 +241,10 @@ public class PlayerAttackMsg
         AttackTrend = attackTrend;
     }
 }
+
+public class StartSpawningMsg
+{
+    public StartSpawningMsg()
+    {
+    }
+}

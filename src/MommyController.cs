@@ -345,3 +345,17 @@ public class MommyStateDied : IStateMonmyEnemy
 		enemy.head.transform.DOKill ();
 	}
 }
+
+public enum StateMommyEnemy
+{
+    Move,
+    Fall,
+    Stand,
+    Attack,
+    Died
+}
+
+public interface IStateMonmyEnemy
+{
+    void StartState ();
+}

@@ -115,3 +115,11 @@ public class PlayerController : MonoBehaviour
 
     }
 }
+
+/// <summary>
+/// Anything the hero's attacks can hit.
+/// </summary>
+public interface PlayerAttack
+{
+    void ApplyDamage();
+}

@@ -32,3 +32,24 @@ public class WaveSetting : ScriptableObject
         }
     }
 }
+
+public enum SpeedType
+{
+    Speed0,
+    Speed1,
+    Speed2,
+    Speed3
+}
+
+/// <summary>
+/// One enemy of a wave: which of EnemySetting.EnemyPrefabs, from which side, how fast, and the
+/// seconds to wait before it comes.
+/// </summary>
+[System.Serializable]
+public class SpawnPoint
+{
+    public int EnemyIndex;
+    public bool FromLeft;
+    public SpeedType Speed;
+    public float Delay;
+}

@@ -15,7 +15,7 @@ namespace garlavio
             get { return _Instance; }
         }
 
-        RectTransform UIPool;
+        public RectTransform UIPool { get; private set; }
         RectTransform ScreenContainer;
 
         Transform WorldPool;

@@ -44,6 +44,7 @@ namespace garlavio
             }
 
             ObjPoolManager.Instance.Initialize();
+            UIPool = ObjPoolManager.Instance.UIPool;
             // Runs after the pool exists and before the splash so screens loaded at splash time
             // can pick up the hunted objects.
             DoScreenHunter();
