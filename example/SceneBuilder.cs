@@ -415,8 +415,7 @@ public static class SceneBuilder
     static GameObject Weather(string name)
     {
         var go = Effect(name);
-        var renderer = go.AddComponent<SpriteRenderer>();
-        renderer.materials = new[] { new Material(name + "Material") };
+        go.GetComponent<SpriteRenderer>().materials = new[] { new Material(name + "Material") };
         go.AddComponent<ScrollBehaviour>().uvAnimationRate = new Vector2(0f, -1f);
         return go;
     }

@@ -129,7 +129,7 @@ namespace Spine
         public Skeleton(Spine.Unity.SkeletonDataAsset data)
         {
             this.data = data;
-            if (data != null && data.Skins.Count > 0) Skin = new Skin(data.Skins[0]);
+            Skin = new Skin(data != null && data.Skins.Count > 0 ? data.Skins[0] : "default");
         }
 
         public void SetColor(Color c) { color = c; }
