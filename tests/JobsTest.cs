@@ -1,0 +1,234 @@
+using System;
+using garlavio;
+using UnityEngine;
+using Xunit;
+
+/// <summary>One short test a job of the game, driven from the start as a player would.</summary>
+public class JobsTest
+{
+    [Fact]
+    public void LaunchShowsHomeDialogWithRankFromBestScore()
+    {
+        Game.Launch(1, () => GameScore.Build("KvM").Submit(95));
+
+        Assert.Null(Game.Find("Splash"));
+        Assert.NotNull(Game.Find("HomeDialogUI"));
+        Assert.InRange(int.Parse(Game.Text("Rank")), 150, 199);
+    }
+
+    [Fact]
+    public void ChooseAndUnlockHeroIsKept()
+    {
+        Game.Launch();
+        Game.Click("NextBtn");
+        Assert.False(Game.On("StartBtn"));
+        Game.Click("UnlockBtn");
+        Assert.True(Game.On("StartBtn"));
+        Assert.False(Game.On("UnlockBtn"));
+
+        Game.Relaunch();
+        Game.Wait(0.1f);
+        Assert.NotNull(Game.Find("PoppyUI"));
+        Assert.True(Game.On("StartBtn"));
+    }
+
+    [Fact]
+    public void RateOpensStorePage()
+    {
+        Game.Launch();
+        var output = Game.Output(() => Game.Click("RateBtn"));
+        Assert.Contains("open market://details?id=" + Application.identifier, output);
+    }
+
+    [Fact]
+    public void SettingsSwitchSoundAndMusicAndAreKept()
+    {
+        Game.Launch();
+        Game.Click("SettingBtn");
+        Game.Wait(0.1f);
+        Game.Click("SoundBtn");
+        Game.Click("MusicBtn");
+        Assert.Equal("Sound: Off", Game.Text("SoundState"));
+        Assert.Equal("Music: Off", Game.Text("MusicState"));
+        Game.Click("CloseBtn");
+        Game.Wait(0.1f);
+        Assert.NotNull(Game.Find("HomeDialogUI"));
+
+        Game.Relaunch();
+        Assert.True(SoundController.Instance.effectSource.mute);
+        Assert.True(SoundController.Instance.musicSource.mute);
+        Assert.Equal("", Game.Output(() => SoundController.Instance.ClickBtn()));
+    }
+}
+
+public class RoundTest
+{
+    const int Tongue = 0, Revival = 1, Flying = 2, Mommy = 3, Shadow = 4, Boss = 5;
+
+    static float Health { get { return Game.Find<UnityEngine.UI.Slider>().value; } }
+
+    [Fact]
+    public void PlayPlacesHeroResetsHudAndStartsWaves()
+    {
+        Game.Play();
+
+        var manager = Game.Find<GameManager>();
+        Assert.Contains(manager.Map.GetComponent<SpriteRenderer>().sprite.name, new[] { "ForestMap", "SnowMap" });
+        Assert.NotNull(Game.Find("Rain") ?? Game.Find("Snow"));
+        Assert.Same(manager.CharacterTransform, Game.Find("Huc").transform.parent);
+        Assert.Equal("000", Game.Text("Score"));
+        Assert.Equal(4f, Health);
+        Assert.Null(Game.Find("PlayBtn"));
+        Game.Wait(1.2f);
+        Assert.NotNull(Game.Find<TongueController>());
+    }
+
+    [Fact]
+    public void AttackHitsInRangeAndScoresAndAMissLocksButtons()
+    {
+        Game.Play(0, Game.Wave(100, (Tongue, false, 0f)));
+        Game.Wait(1.6f);
+        Game.Click("RightAttackBtn");
+        Game.Wait(0.3f);
+        Assert.Equal("001", Game.Text("Score"));
+        Assert.Null(Game.Find<TongueController>());
+
+        Game.Wait(0.5f);
+        Game.Click("LeftAttackBtn");
+        Game.Wait(0.35f);
+        Assert.False(Game.On("LeftAttackBtn"));
+        Assert.False(Game.On("RightAttackBtn"));
+        Game.Wait(0.5f);
+        Assert.True(Game.On("RightAttackBtn"));
+    }
+
+    [Fact]
+    public void SpecialAttackOfEachHeroKillsSpawnedEnemiesButShadowAndRefills()
+    {
+        for (int hero = 0; hero < 3; hero++)
+        {
+            Game.Play(hero, Game.Wave(100, (Tongue, false, 0f), (Tongue, true, 0f), (Shadow, false, 0f)));
+            Game.Wait(0.5f);
+            Game.Click("SpecialAttackBtn");
+            Game.Wait(0.3f);
+            Assert.Equal(3f, Camera.current.orthographicSize, 2);
+            Assert.Null(Game.Find("SpecialReadyEff"));
+            Game.Wait(2f);
+            Assert.Equal("002", Game.Text("Score"));
+            Assert.Null(Game.Find<TongueController>());
+            Assert.NotNull(Game.Find<ShadowController>());
+            Assert.NotEqual(3f, Camera.current.orthographicSize, 2);
+            Game.Wait(AppSetting.Instance.CoolDown);
+            Assert.NotNull(Game.Find("SpecialReadyEff"));
+        }
+    }
+
+    [Fact]
+    public void RevivalGoesDownOnceThenComesBackAndDiesOnTheSecondHit()
+    {
+        Game.Play(0, Game.Wave(100, (Revival, false, 0f)));
+        var revival = Game.Find<RevivalController>();
+        Game.Wait(1.4f);
+        Game.Click("RightAttackBtn");
+        Game.Wait(0.3f);
+        Assert.Equal(1, revival.hp);
+        Assert.Equal("die", revival.skeletonAnimation.AnimationName);
+        Game.Wait(0.3f);
+        Game.Click("RightAttackBtn");
+        Game.Wait(0.3f);
+        Assert.Equal(1, revival.hp);
+        Game.Wait(1.2f);
+        Assert.False(revival.isDead);
+        Game.Click("RightAttackBtn");
+        Game.Wait(0.3f);
+        Assert.True(revival.isDead);
+        Assert.Equal("001", Game.Text("Score"));
+    }
+
+    [Fact]
+    public void FlyingLandsHitsOnceAndLeaves()
+    {
+        Game.Play(0, Game.Wave(100, (Flying, true, 0f)));
+        Game.Wait(3f);
+        Assert.Null(Game.Find<FlyingController>());
+        Assert.Equal(3f, Health);
+        Assert.Equal("000", Game.Text("Score"));
+    }
+
+    [Fact]
+    public void ShadowPassesUnharmedAndHarmless()
+    {
+        Game.Play(0, Game.Wave(100, (Shadow, false, 0f)));
+        Game.Wait(3.5f);
+        Game.Click("RightAttackBtn");
+        Game.Wait(0.3f);
+        Assert.NotNull(Game.Find<ShadowController>());
+        Game.Wait(1f);
+        Assert.Null(Game.Find<ShadowController>());
+        Assert.Equal(4f, Health);
+        Assert.Equal("000", Game.Text("Score"));
+    }
+
+    [Fact]
+    public void MommyMayFallStandUpAndAttackWithHerSecondMoves()
+    {
+        Game.Play(0, Game.Wave(100, (Mommy, true, 0f)));
+        var mommy = Game.Find<MommyController>();
+        var seen = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < 120; i++)
+        {
+            Game.Wait(Program.FrameTime);
+            var anim = mommy.skeletonAnimation.AnimationName;
+            if (seen.Count == 0 || seen[seen.Count - 1] != anim) seen.Add(anim);
+        }
+        Assert.Equal(new[] { "move", "fall", "stand_up", "move2", "attack2" }, seen);
+        Assert.True(Health < 4f);
+    }
+
+    [Fact]
+    public void BossRisesAttacksWithHandsAndDiesToTheSkill()
+    {
+        Game.Play(1, Game.Wave(100, (Boss, false, 0f)));
+        var boss = Game.Find<BossController>();
+        Assert.True(boss.transform.position.y < -6f);
+        Game.Wait(4.2f);
+        Assert.Equal(-0.5f, boss.transform.position.y, 1);
+        Assert.Equal("idle", boss.skeletonAnimation.AnimationName);
+        Assert.Equal(2, Game.Count<BossHandController>());
+        Game.Wait(2.5f);
+        Assert.Equal(3f, Health);
+
+        boss.hp = 2;
+        Game.Click("SpecialAttackBtn");
+        Game.Wait(0.6f);
+        Assert.Equal(0, Game.Count<BossHandController>());
+        Assert.NotNull(Game.Find("HandExplosion"));
+        Game.Wait(3.2f);
+        Assert.Null(Game.Find<BossController>());
+    }
+
+    [Fact]
+    public void HitsCostHpAndArmourUntilTheHeroFallsAndScoreIsKept()
+    {
+        Game.Play(1, Game.Wave(100, (Tongue, false, 0f), (Tongue, true, 0.5f)));
+        var poppy = Game.Find<PoppyController>();
+        Game.Wait(1.6f);
+        Game.Click("RightAttackBtn");
+        var skins = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < 400 && Game.Find("GameOverDialogUI") == null; i++)
+        {
+            Game.Wait(Program.FrameTime);
+            if (poppy != null && (skins.Count == 0 || skins[skins.Count - 1] != poppy.playerSkeleton.Skin.Name)) skins.Add(poppy.playerSkeleton.Skin.Name);
+            if (AppSetting.Instance.checkImmortal && poppy != null) Assert.True(poppy.HP < 4);
+        }
+        Assert.Equal(new[] { "default", "skin4", "skin2", "skin3" }, skins);
+        Assert.Equal(0f, Health);
+        Assert.Equal("001", Game.Text("LastScore"));
+        Assert.Equal("001", Game.Text("BestScore"));
+        Assert.NotNull(Game.Find("NewBest"));
+        Assert.Equal(0f, Time.timeScale);
+
+        Game.Relaunch();
+        Assert.Equal(1, garlavio.GameScore.Build("KvM").BestScore);
+    }
+}
