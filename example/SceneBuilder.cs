@@ -17,8 +17,11 @@ public static class SceneBuilder
 {
     static Transform assets;
 
-    /// <summary>Resets the engine stand-in, builds everything and activates the scene.</summary>
-    public static void Build()
+    /// <summary>
+    /// Resets the engine stand-in, builds everything and activates the scene; editCanvas may place
+    /// objects under the canvas first, as one does in the editor to test a screen or dialog.
+    /// </summary>
+    public static void Build(Action<Transform> editCanvas = null)
     {
         Engine.Reset();
         var holder = new GameObject("Assets");
@@ -43,6 +46,7 @@ public static class SceneBuilder
         splash.AddComponent<Image>();
         Set(splash.AddComponent<SimpleSplash>(), "dataGameObjects", new[] { SoundPrefab() });
 
+        if (editCanvas != null) editCanvas(canvas.transform);
         camera.SetActive(true);
         worlds.SetActive(true);
         canvas.SetActive(true);

@@ -13,21 +13,21 @@ static class Game
     public static string PrefsFile;
 
     /// <summary>A first launch with fresh saved values, then the splash's two seconds.</summary>
-    public static void Launch(int seed = 1, Action beforeBuild = null)
+    public static void Launch(int seed = 1, Action beforeBuild = null, Action<Transform> editCanvas = null)
     {
         PrefsFile = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".txt");
-        Relaunch(seed, beforeBuild);
+        Relaunch(seed, beforeBuild, editCanvas);
     }
 
     /// <summary>A new run of the game that keeps the saved values.</summary>
-    public static void Relaunch(int seed = 1, Action beforeBuild = null)
+    public static void Relaunch(int seed = 1, Action beforeBuild = null, Action<Transform> editCanvas = null)
     {
         PlayerPrefs.FilePath = PrefsFile;
         Static(typeof(DataManager), "_Instance", null);
         Static(typeof(DispatcherEvent), "_instance", null);
         UnityEngine.Random.InitState(seed);
         if (beforeBuild != null) beforeBuild();
-        SceneBuilder.Build();
+        SceneBuilder.Build(editCanvas);
         Wait(2f);
     }
 

@@ -232,3 +232,106 @@ public class RoundTest
         Assert.Equal(1, garlavio.GameScore.Build("KvM").BestScore);
     }
 }
+
+public class AfterTheRoundTest
+{
+    static void LoseRound()
+    {
+        for (int i = 0; i < 600 && Game.Find("GameOverDialogUI") == null; i++) Game.Wait(0.1f);
+        Assert.NotNull(Game.Find("GameOverDialogUI"));
+    }
+
+    [Fact]
+    public void ReplayAndHomeFromGameOver()
+    {
+        Game.Play(0, Game.Wave(100, (0, false, 0f)));
+        LoseRound();
+        Game.Click("ReplayBtn");
+        Game.Wait(0.1f);
+        Assert.Null(Game.Find("GameOverDialogUI"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(4, Game.Find<HucCharacter>().HP);
+        Assert.Equal(4f, Game.Find<UnityEngine.UI.Slider>().value);
+        Assert.Equal("000", Game.Text("Score"));
+
+        LoseRound();
+        Game.Click("HomeBtn");
+        Game.Wait(0.1f);
+        Assert.NotNull(Game.Find("HomeDialogUI"));
+        Assert.Null(Game.Find("GameUI"));
+        Assert.Null(Game.Find<EnemyController>());
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void SurrenderThenReplayOrHome()
+    {
+        Game.Play(0, Game.Wave(100, (0, false, 0f)));
+        Game.Key(KeyCode.Escape);
+        Game.Wait(0.1f);
+        Assert.NotNull(Game.Find("SurrenderDialogUI"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Null(Game.Find("Rain") ?? Game.Find("Snow"));
+        var hero = Game.Find<HucCharacter>();
+        Game.Click("ReplayBtn");
+        Game.Wait(0.1f);
+        Assert.True(hero == null);
+        Assert.NotNull(Game.Find<HucCharacter>());
+        Assert.Null(Game.Find("SurrenderDialogUI"));
+        Assert.Equal(1f, Time.timeScale);
+
+        Game.Click("PauseBtn");
+        Game.Wait(0.1f);
+        Game.Click("HomeBtn");
+        Game.Wait(0.1f);
+        Assert.Null(Game.Find<HucCharacter>());
+        Assert.NotNull(Game.Find("HomeDialogUI"));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void SwitchHeroTakesTheNextAndWraps()
+    {
+        Game.Play(1);
+        var character = Game.Find<GameManager>().CharacterTransform;
+        Game.Click("SwitchBtn");
+        Game.Wait(0.1f);
+        Assert.Null(Game.Find("Poppy"));
+        Assert.Same(character, Game.Find("Garen").transform.parent);
+        Game.Click("SwitchBtn");
+        Game.Wait(0.1f);
+        Assert.Same(character, Game.Find("Huc").transform.parent);
+        Assert.Equal(0, DataManager.Instance.SelectedCharacterIndex);
+    }
+
+    [Fact]
+    public void CameraShakesOnAHitAndZoomsForTheSkill()
+    {
+        Game.Play(0, Game.Wave(100, (2, true, 0f)));
+        var camera = Camera.current.transform;
+        var home = camera.position;
+        var size = Camera.current.orthographicSize;
+        var moved = false;
+        for (int i = 0; i < 90; i++)
+        {
+            Game.Wait(Program.FrameTime);
+            moved |= (camera.position - home).magnitude > 0f;
+        }
+        Assert.True(moved);
+        Assert.Equal(home, camera.position);
+
+        Game.Click("SpecialAttackBtn");
+        Game.Wait(0.3f);
+        Assert.Equal(3f, Camera.current.orthographicSize, 2);
+        Game.Wait(2f);
+        Assert.Equal(size, Camera.current.orthographicSize, 2);
+    }
+
+    [Fact]
+    public void EscapeOnHomeQuits()
+    {
+        Game.Launch();
+        Game.Key(KeyCode.Escape);
+        Assert.True(Application.isQuitting);
+    }
+}
