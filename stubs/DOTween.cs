@@ -237,22 +237,22 @@ namespace DG.Tweening
     {
         public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false)
         {
-            float from = 0f;
-            return DOTween.Make(t, duration, () => from = t.position.x, p =>
-            {
-                var pos = t.position;
-                pos.x = Mathf.LerpUnclamped(from, endValue, p);
-                t.position = pos;
-            });
+            return Move(t, endValue, duration, false);
         }
 
         public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false)
         {
-            float from = 0f;
-            return DOTween.Make(t, duration, () => from = t.position.y, p =>
+            return Move(t, endValue, duration, true);
+        }
+
+        static Tweener Move(Transform t, float endValue, float duration, bool vertical)
+        {
+            var from = Vector3.zero;
+            return DOTween.Make(t, duration, () => from = t.position, p =>
             {
                 var pos = t.position;
-                pos.y = Mathf.LerpUnclamped(from, endValue, p);
+                if (vertical) pos.y = Mathf.LerpUnclamped(from.y, endValue, p);
+                else pos.x = Mathf.LerpUnclamped(from.x, endValue, p);
                 t.position = pos;
             });
         }

@@ -39,9 +39,8 @@ namespace Spine
     public class TrackEntry
     {
         public Animation Animation { get; internal set; }
-        public bool Loop { get; internal set; }
-        public float TrackTime { get; internal set; }
-        internal bool held;
+        internal bool Loop, held;
+        internal float TrackTime;
         public event AnimationState.TrackEntryDelegate Complete;
         public event AnimationState.TrackEntryDelegate Interrupt;
         public event AnimationState.TrackEntryEventDelegate Event;

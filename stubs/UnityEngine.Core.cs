@@ -22,8 +22,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static implicit operator bool(Object o) { return o != null; }
-
         public override string ToString() { return name; }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -108,23 +106,10 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components) if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
             foreach (var c in components) if (c is T t) list.Add(t);
-            return list.ToArray();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Engine.Walk(this, go => { if (includeInactive || go.activeInHierarchy) list.AddRange(go.GetComponents<T>()); });
             return list.ToArray();
         }
 
@@ -164,8 +149,6 @@ namespace UnityEngine
         [NonSerialized] public GameObject gameObject;
         public Transform transform { get { return gameObject.transform; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -311,8 +294,7 @@ namespace UnityEngine
             if (m == null) return;
             try
             {
-                var result = m.Invoke(mb, null);
-                if (result is IEnumerator e && name == "Start") mb.StartCoroutine(e);
+                m.Invoke(mb, null);
             }
             catch (TargetInvocationException ex)
             {
@@ -494,7 +476,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Escape, Space, Return, LeftArrow, RightArrow, UpArrow, DownArrow, A, D, S, W
+        None, Escape
     }
 
     public static class Input

@@ -44,10 +44,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
         public void Play()
         {
-            isPlaying = true;
             Console.WriteLine("[particles] " + name);
         }
     }
@@ -62,15 +60,10 @@ namespace UnityEngine
         public AudioClip clip;
         public bool mute;
         public bool loop;
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
             if (!mute && clip != null) Console.WriteLine("[sound] " + clip.name + (loop ? " (loop)" : ""));
         }
-
-        public void Stop() { isPlaying = false; }
 
         public void PlayOneShot(AudioClip oneShot)
         {

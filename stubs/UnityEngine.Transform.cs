@@ -45,7 +45,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Transform root { get { return parentTransform is null ? this : parentTransform.root; } }
@@ -80,12 +79,6 @@ namespace UnityEngine
             var list = parentTransform.children;
             list.Remove(this);
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-
-        public Transform Find(string n)
-        {
-            foreach (var c in children) if (c.name == n) return c;
-            return null;
         }
 
         public void Rotate(Vector3 eulers) { localRotation = local * Quaternion.Euler(eulers); }

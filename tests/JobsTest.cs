@@ -311,6 +311,7 @@ public class AfterTheRoundTest
         var camera = Camera.current.transform;
         var home = camera.position;
         var size = Camera.current.orthographicSize;
+        Assert.Equal(7f / 2f / (720f / 1280f), size, 3);
         var moved = false;
         for (int i = 0; i < 90; i++)
         {

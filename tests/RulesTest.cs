@@ -159,3 +159,25 @@ public class RulesTest
         this.RemoveListener(count);
     }
 }
+
+public class SpawnerTest
+{
+    [Fact]
+    public void WavesAdvanceWhenAllTheirEnemiesAreDoneThenLoop()
+    {
+        Game.Play(0, Game.Wave(0.5f, (0, false, 0f)), Game.Wave(0.5f, (4, true, 0f)));
+        Game.Wait(1.6f);
+        Assert.Null(Game.Find<ShadowController>());
+        var tongue = Game.Find<TongueController>();
+        Assert.Equal(1.5f, tongue.destination);
+        Assert.True(tongue.checkSpawn);
+        Game.Click("RightAttackBtn");
+        Game.Wait(1f);
+        var shadow = Game.Find<ShadowController>();
+        Assert.Equal(-1.5f, shadow.destination);
+        Assert.Null(Game.Find<TongueController>());
+        Game.Wait(4.5f);
+        Assert.Null(Game.Find<ShadowController>());
+        Assert.NotNull(Game.Find<TongueController>());
+    }
+}
