@@ -35,14 +35,6 @@ namespace UnityEngine
             throw new ArgumentException("Can't instantiate " + original);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            var clone = Instantiate(original);
-            var t = clone is GameObject g ? g.transform : ((Component)(Object)clone).transform;
-            t.SetParent(parent, false);
-            return clone;
-        }
-
         public static void Destroy(Object obj)
         {
             if (obj == null) return;
@@ -362,7 +354,7 @@ namespace UnityEngine
                     if (obj.destroyed) continue;
                     if (obj is GameObject go)
                     {
-                        go.transform.SetParent(null, true);
+                        go.transform.SetParentQuiet(null);
                         Walk(go, g =>
                         {
                             foreach (var c in g.components)
@@ -395,7 +387,6 @@ namespace UnityEngine
             {
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
             }
-            clone.wasActive = false;
             Walk(clone, g => g.wasActive = false);
             Refresh(clone);
             return clone;
