@@ -16,6 +16,7 @@ public class BossHandController : MonoBehaviour,PlayerAttack,IDespawnHandler,ISp
     public float destination;
     bool checkFirstApplyDame;
     bool checkSpawn;
+    bool checkAttack;
 
     Sequence myS;
 
@@ -27,8 +28,10 @@ public class BossHandController : MonoBehaviour,PlayerAttack,IDespawnHandler,ISp
     void HandleSpecialAttackMsg(SpecialAttackMsg msg,object sender)
     {
         transform.DOKill();
-        // Appending after Kill reuses the killed sequence object.
+        checkAttack=false;
+        // A killed sequence takes no more tweens, so each recoil gets a new one.
         myS.Kill();
+        myS=DOTween.Sequence();
         myS.Append(transform.DOMoveX(posCantAttack,.2f).SetEase(Ease.OutQuad)).Append(transform.DOMoveX(startPos,.2f).SetDelay(0.5f).SetEase(Ease.OutQuad));
         
         HitEff();
@@ -74,12 +77,14 @@ public class BossHandController : MonoBehaviour,PlayerAttack,IDespawnHandler,ISp
         myS.Play();
 
         checkFirstApplyDame=true;
+        checkAttack=false;
         this.AddListener<SpecialAttackMsg>(HandleSpecialAttackMsg,1000);
         this.AddListener<SkillDelayMsg>(HandleSkillDelayMsg,-1);
 
     }
     public void ShakeToAttack()
     {
+        checkAttack=true;
         // Waits 1s, shakes for 0.6s, then lunges.
         transform.DOShakePosition(0.6f,0.2f,100,0)
         .OnComplete(MoveToAttack)
@@ -104,19 +109,24 @@ public class BossHandController : MonoBehaviour,PlayerAttack,IDespawnHandler,ISp
     }
 
     /// <summary>
-    /// Waits 0.1s less than delayAttackTime before asking for the next round.
+    /// Waits 0.1s less than delayAttackTime before asking for the next round; only the hand that
+    /// attacked asks, once a round.
     /// </summary>
     IEnumerator ReadyToAttack()
     {
         yield return new WaitForSeconds(AppSetting.Instance.delayAttackTime-0.1f);
-          this.SendMessage(new BossReadyAttackMsg());
+        if(checkAttack)
+        {
+            checkAttack=false;
+            this.SendMessage(new BossReadyAttackMsg());
+        }
     }
 
 
     /// <summary>
     /// Random recoil. The first "1" result since the last reset sends the hand to posCanAttack; the
     /// next "1" flips back to posCantAttack, so the two alternate. A 0 always goes to
-    /// posCantAttack. Every branch ends by asking for a new attack.
+    /// posCantAttack. Every branch ends by asking for a new attack if this hand was attacking.
     /// </summary>
     public void ApplyDamage()
     {
@@ -127,6 +137,7 @@ public class BossHandController : MonoBehaviour,PlayerAttack,IDespawnHandler,ISp
         {
             checkFirstApplyDame=false;
             myS.Kill();
+            myS=DOTween.Sequence();
             myS.Append(transform.DOMoveX(posCanAttack,.2f).SetEase(Ease.OutQuad)).Append(transform.DOMoveX(startPos,.2f).SetDelay(0.5f).SetEase(Ease.OutQuad).OnComplete(()=>{
         
             StartCoroutine(ReadyToAttack());
@@ -136,6 +147,7 @@ public class BossHandController : MonoBehaviour,PlayerAttack,IDespawnHandler,ISp
         else if(rd==0)
         {
             myS.Kill();
+            myS=DOTween.Sequence();
             myS.Append(transform.DOMoveX(posCantAttack,.2f).SetEase(Ease.OutQuad)).Append(transform.DOMoveX(startPos,.2f).SetDelay(0.5f).SetEase(Ease.OutQuad).OnComplete(()=>{
         
             StartCoroutine(ReadyToAttack());
@@ -146,6 +158,7 @@ public class BossHandController : MonoBehaviour,PlayerAttack,IDespawnHandler,ISp
         {
             checkFirstApplyDame=true;
             myS.Kill();
+            myS=DOTween.Sequence();
             myS.Append(transform.DOMoveX(posCantAttack,.2f).SetEase(Ease.OutQuad)).Append(transform.DOMoveX(startPos,.2f).SetDelay(0.5f).SetEase(Ease.OutQuad).OnComplete(()=>{
         
             StartCoroutine(ReadyToAttack());

@@ -30,6 +30,8 @@ public class EnemyController : MonoBehaviour,PlayerAttack,ISpawnHandler,IDespawn
     public bool isAttacking;
 
     public bool isDead;
+
+    float pausedTimeScale = 1;
     
     /// <summary>
     /// Awake is called when the script instance is being loaded.
@@ -59,12 +61,13 @@ public class EnemyController : MonoBehaviour,PlayerAttack,ISpawnHandler,IDespawn
     {
         if(msg.DelayTrend==0)
         {
+            pausedTimeScale = skeletonAnimation.timeScale;
             skeletonAnimation.timeScale = 0;
              transform.DOPause();
         }
         else
         {
-            skeletonAnimation.timeScale = 1;
+            skeletonAnimation.timeScale = pausedTimeScale;
             transform.DOPlay();
         }
     }

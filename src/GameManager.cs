@@ -73,6 +73,8 @@ public class GameManager : ScreenController {
         this.RemoveListener<SwitchedCharacterMsg>(switchCharacter);
 
         this.RemoveListener<GameOverMsg>(HandleGameOverMsg);
+
+        this.RemoveListener<SurrenderMsg>(HandleSurrenderMsg);
     }
 
     void OnStartGame()

@@ -140,7 +140,7 @@ public class GarenCharacter : PlayerController
     {
         RaycastHit2D[] hits;
         //vien ngang
-        hits = Physics2D.RaycastAll(new Vector2(0, 0), new Vector2(1f, 0f), Range, 1 << 12);
+        hits = Physics2D.RaycastAll(transform.position + new Vector3(0f, 1f, 1f), new Vector2(1f, 0f), Range, 1 << 12);
         for (int i = 0; i < hits.Length; i++)
         {
             if (hits[i].collider != null)

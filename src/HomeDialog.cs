@@ -26,6 +26,9 @@ public class HomeDialog : DialogController
 
     Image UfoImg;
 
+    Sequence BtnSeq;
+    Sequence ufoSeq;
+
     void Start()
     {
         UnlockBtn.interactable = false;
@@ -112,6 +115,9 @@ public class HomeDialog : DialogController
     {
         UfoRT.DOKill();
         MonsterIconRT.DOKill();
+        StartBtn.DOKill();
+        BtnSeq.Kill();
+        ufoSeq.Kill();
         return 0;
     }
 
@@ -199,8 +205,8 @@ public class HomeDialog : DialogController
     void HomeAnimation()
     {
 
-        var BtnSeq = DOTween.Sequence();
-        var ufoSeq = DOTween.Sequence();
+        BtnSeq = DOTween.Sequence();
+        ufoSeq = DOTween.Sequence();
 
         // The start button pulses forever, starting 3 seconds after the dialog opens.
         StartBtn.DOScale(new Vector2(1.05f, 1.05f), 0.5f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InBounce).SetDelay(3f);

@@ -149,8 +149,7 @@ public class PoppyController : PlayerController
 
     void OnEventRightAttack(TrackEntry trackEntry, Spine.Event e)
     {
-        // This ray starts at the world origin, not at the character, unlike the other three.
-        RaycastHit2D[] hitTopRight = Physics2D.RaycastAll(new Vector2(0, 0), new Vector2(1, 0), Range, 1 << 12);
+        RaycastHit2D[] hitTopRight = Physics2D.RaycastAll(transform.position + new Vector3(0, 1, 1), new Vector2(1, 0), Range, 1 << 12);
 
         for (int i = 0; i < hitTopRight.Length; i++)
         {

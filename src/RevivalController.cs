@@ -30,7 +30,7 @@ public class RevivalController:EnemyController
 		if(!isDead)
 		{
 			skeletonAnimation.state.SetAnimation (0, attackAnimation, true);
-			skeletonAnimation.state.Event += OnEvent;
+			skeletonAnimation.state.GetCurrent (0).Event += OnEvent;
 		}
 	}
 

@@ -38,6 +38,7 @@ public class SelfDestruct : MonoBehaviour, IDespawnHandler, ISpawnHandler {
     void IDespawnHandler.OnDespawn()
     {
         transform.position=new Vector3(0f, 0.438f, 0f);
+        OnDespawn();
     }
     void OnDespawn()
     {

@@ -92,7 +92,8 @@ namespace DG.Tweening
             {
                 var child = item.Value;
                 if (loopTime < item.Key) continue;
-                if (child.Goto(Math.Min(loopTime - item.Key, child.FullDuration)) && !child.completed)
+                // At the sequence's end every child is at its own end, whatever the float sums.
+                if (child.Goto(loopTime >= duration ? child.FullDuration : Math.Min(loopTime - item.Key, child.FullDuration)) && !child.completed)
                 {
                     child.completed = true;
                     child.onComplete?.Invoke();

@@ -220,6 +220,7 @@ namespace UnityEngine
         public static void Step(float seconds)
         {
             Frame++;
+            Camera.current = null;
             Time.Advance(seconds);
             Input.BeginFrame();
             foreach (var mb in Live())

@@ -8,8 +8,10 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        /// <summary>The camera of the last frame the stand-in 'rendered'.</summary>
+        /// <summary>The camera of the last frame the stand-in 'rendered'; null while a frame runs.</summary>
         public static Camera current;
+        /// <summary>The scene's first active camera (the stand-in keeps no tags).</summary>
+        public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
         public float orthographicSize = 5f;
         public float aspect { get { return Screen.width / (float)Screen.height; } }
     }

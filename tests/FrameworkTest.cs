@@ -55,9 +55,12 @@ public class FrameworkTest
     [Fact]
     public void ScreenHunterReusesTheObjectLeftUnderTheCanvas()
     {
-        GameObject hunted = null;
+        GameObject hunted = null, huntedWorld = null;
         Game.Launch(1, null, canvas =>
         {
+            huntedWorld = new GameObject(R.Id.GameScreen + "World");
+            huntedWorld.AddComponent<ScreenController>();
+            foreach (var go in Engine.Objects) if (go.name == SceneManager.TestWorldContainer) huntedWorld.transform.SetParent(go.transform, false);
             hunted = new GameObject(R.Id.SettingDialog);
             hunted.AddComponent<RectTransform>();
             hunted.transform.SetParent(canvas, false);
@@ -72,6 +75,11 @@ public class FrameworkTest
         Assert.True(hunted.activeInHierarchy);
         Assert.Null(Game.Find("SettingDialogUI"));
         Assert.Equal("Sound: On", hunted.GetComponent<Text>().text);
+
+        SceneManager.Instance.StartScreen(ScreenParams.Build(R.Id.GameScreen));
+        Game.Wait(0.1f);
+        Assert.True(huntedWorld.activeInHierarchy);
+        Assert.Null(Game.Find("GameWorld"));
     }
 
     [Fact]

@@ -103,11 +103,28 @@ public class RoundTest
     }
 
     [Fact]
+    public void EachHeroStrikesRightFromWhereItStands()
+    {
+        for (int hero = 0; hero < 3; hero++)
+        {
+            Game.Play(hero, Game.Wave(100, (Tongue, false, 0f)));
+            Game.Find<GameManager>().CharacterTransform.position = new Vector3(-3f, 0f, 0f);
+            Game.Wait(1.6f);
+            Game.Click("RightAttackBtn");
+            Game.Wait(0.3f);
+            Assert.Equal("000", Game.Text("Score"));
+            Assert.NotNull(Game.Find<TongueController>());
+        }
+    }
+
+    [Fact]
     public void SpecialAttackOfEachHeroKillsSpawnedEnemiesButShadowAndRefills()
     {
         for (int hero = 0; hero < 3; hero++)
         {
-            Game.Play(hero, Game.Wave(100, (Tongue, false, 0f), (Tongue, true, 0f), (Shadow, false, 0f)));
+            var wave = Game.Wave(100, (Tongue, false, 0f), (Tongue, true, 0f), (Shadow, false, 0f));
+            wave.SpawnPoints[2].Speed = SpeedType.Speed2;
+            Game.Play(hero, wave);
             Game.Wait(0.5f);
             Game.Click("SpecialAttackBtn");
             Game.Wait(0.3f);
@@ -116,7 +133,7 @@ public class RoundTest
             Game.Wait(2f);
             Assert.Equal("002", Game.Text("Score"));
             Assert.Null(Game.Find<TongueController>());
-            Assert.NotNull(Game.Find<ShadowController>());
+            Assert.Equal(2f, Game.Find<ShadowController>().skeletonAnimation.timeScale);
             Assert.NotEqual(3f, Camera.current.orthographicSize, 2);
             Game.Wait(AppSetting.Instance.CoolDown);
             Assert.NotNull(Game.Find("SpecialReadyEff"));
@@ -143,6 +160,21 @@ public class RoundTest
         Game.Wait(0.3f);
         Assert.True(revival.isDead);
         Assert.Equal("001", Game.Text("Score"));
+    }
+
+    [Fact]
+    public void RevivalBackFromTheDeadHitsOncePerAttack()
+    {
+        Game.Play(0, Game.Wave(100, (Revival, false, 0f)));
+        Game.Wait(2f);
+        Game.Click("RightAttackBtn");
+        var frames = new System.Collections.Generic.List<int>();
+        Action<HitPlayerMsg, object> hit = (m, s) => frames.Add(Engine.Frame);
+        this.AddListener(hit);
+        Game.Wait(3f);
+        this.RemoveListener(hit);
+        Assert.NotEmpty(frames);
+        Assert.Equal(frames.Count, new System.Collections.Generic.HashSet<int>(frames).Count);
     }
 
     [Fact]

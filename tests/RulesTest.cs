@@ -133,6 +133,20 @@ public class RulesTest
     }
 
     [Fact]
+    public void HittingBothHandsKeepsOneAttackRound()
+    {
+        Game.Play(1, Game.Wave(100, (5, false, 0f)));
+        Game.Wait(4.2f);
+        int ready = 0;
+        Action<BossReadyAttackMsg, object> count = (m, s) => ready++;
+        this.AddListener(count);
+        foreach (var hand in new[] { "BossLeftHand", "BossRightHand" }) Game.Find(hand).GetComponent<BossHandController>().ApplyDamage();
+        Game.Wait(1.7f);
+        this.RemoveListener(count);
+        Assert.Equal(1, ready);
+    }
+
+    [Fact]
     public void SkillBeforeTheHandsDoesNotHurtTheBoss()
     {
         Game.Play(1, Game.Wave(100, (5, false, 0f)));

@@ -34,12 +34,12 @@ namespace garlavio
         readonly System.Collections.Generic.List<GameDialog> Dialogs = new System.Collections.Generic.List<GameDialog>();
 
         /// <summary>
-        /// Only a UI prefab creates ParentUI, so a world-only screen never reports loaded and Load
-        /// runs again on each start.
+        /// Loaded once either half exists: ParentUI for a UI prefab, the world object for a world
+        /// prefab.
         /// </summary>
         public bool IsLoaded
         {
-            get { return ParentUI != null; }
+            get { return ParentUI != null || WorldGameObj != null; }
         }
 
         public bool HasUI

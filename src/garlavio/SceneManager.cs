@@ -70,16 +70,17 @@ namespace garlavio
                     }
                 }
 
-                // World test objects must sit under an object with this exact name; the container
-                // is destroyed once they are indexed.
+                // World test objects must sit under an object with this exact name; they are indexed
+                // and moved to the world pool, then the container is destroyed.
                 GameObject worldParent = GameObject.Find(TestWorldContainer);
-                for (int i = 0; i < worldParent.transform.childCount; i++)
+                for (int i = worldParent.transform.childCount - 1; i >= 0; i--)
                 {
-                    var child = worldParent.transform.root.GetChild(i);
+                    var child = worldParent.transform.GetChild(i);
                     if (child.GetComponent<ScreenController>() != null)
                     {
                         child.gameObject.SetActive(false);
                         ExistedGameObjectDict.Add(child.name, child.gameObject);
+                        ObjPoolManager.Instance.AddWorldObject(child.gameObject);
                     }
                 }
 
@@ -150,8 +151,8 @@ namespace garlavio
                 return false;
             }
 
-            // Blocks new starts while any old screen's outro is still running, since EndSceneTask
-            // dismisses LastScreen and a new start would replace it.
+            // Blocks new starts while any old screen's outro or a loading-screen transition is
+            // still running, since both dismiss the screen they replace.
             if (ActiveDismissingTask > 0)
             {
                 CLog.Warn(this, "Could not start screen while dismissing");
@@ -195,6 +196,7 @@ namespace garlavio
         /// </summary>
         IEnumerator StartHeavyScreenTask(ScreenParams data)
         {
+            ActiveDismissingTask++;
             var loadingScreen = FindScreen(data.LoadingScreen);
             if (!loadingScreen.IsLoaded)
             {
@@ -237,6 +239,7 @@ namespace garlavio
             // whole transition.
             LastScreen = CurrentScreen;
             CurrentScreen = heavyScreen;
+            ActiveDismissingTask--;
         }
 
         void StartSingleScreen(ScreenParams data)
@@ -268,15 +271,16 @@ namespace garlavio
 
         int ActiveDismissingTask;
         /// <summary>
-        /// Counts running outros; one task runs per half of the previous screen.
+        /// Counts running outros, one task per half of the previous screen, and loading-screen
+        /// transitions.
         /// </summary>
         IEnumerator EndSceneTask(GameScreen lastScene, GameScreen currScene, bool isUI)
         {
             ActiveDismissingTask++;
-            var delay = LastScreen.OnDismissing(currScene, isUI);
+            var delay = lastScene.OnDismissing(currScene, isUI);
 
             yield return new WaitForSecondsRealtime(delay);
-            LastScreen.Dismiss(isUI);
+            lastScene.Dismiss(isUI);
             ActiveDismissingTask--;
         }
 
