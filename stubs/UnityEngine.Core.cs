@@ -242,7 +242,7 @@ namespace UnityEngine
             DG.Tweening.DOTween.ManualUpdate(Time.deltaTime);
             foreach (var mb in Live()) if (mb.started && Runs(mb)) Call(mb, "LateUpdate");
             FlushDestroyed();
-            Camera.current = Object.FindObjectOfType<Camera>();
+            Camera.current = Camera.main;
             Input.EndFrame();
         }
 
