@@ -26,10 +26,10 @@ public class BossStateStart : IStateBossEnemy
         Start();
         SoundController.Instance.BossAlert();
         // Rise in two legs: 3.5 units in 2s, then 3 units in 1s, ending at -0.5.
-        enemy.transform.DOMoveY((-3.5f), 2).SetEase(Ease.Linear).OnComplete(() =>
+        enemy.transform.DOMoveY(-3.5f, 2).SetEase(Ease.Linear).OnComplete(() =>
         {
 
-            enemy.transform.DOMoveY((-0.5f), 1).SetEase(Ease.Linear);
+            enemy.transform.DOMoveY(-0.5f, 1).SetEase(Ease.Linear);
         });
     }
     

@@ -138,8 +138,8 @@ public class EnemyController : MonoBehaviour,PlayerAttack,ISpawnHandler,IDespawn
 
 	public virtual void DieAnim (GameObject partAnim,float timeAnim,float rotateAnim,float jumpPowerAnim,float directionAnim)
 	{
-		partAnim.GetComponent<Transform>().transform.DOJump(new Vector2(directionAnim,-7),jumpPowerAnim,1,timeAnim).SetEase(Ease.OutQuad);
-		partAnim.GetComponent<Transform>().transform.DORotate(new Vector3(0,0,rotateAnim),timeAnim,RotateMode.LocalAxisAdd);
+		partAnim.transform.DOJump(new Vector2(directionAnim,-7),jumpPowerAnim,1,timeAnim).SetEase(Ease.OutQuad);
+		partAnim.transform.DORotate(new Vector3(0,0,rotateAnim),timeAnim,RotateMode.LocalAxisAdd);
 	}
 
     /// <summary>
@@ -148,7 +148,7 @@ public class EnemyController : MonoBehaviour,PlayerAttack,ISpawnHandler,IDespawn
     /// </summary>
     public virtual void KillEnemy()
     {
-        DispatcherEvent.Instance.Score=DispatcherEvent.Instance.Score+1;
+        DispatcherEvent.Instance.Score++;
         isDead=true;
         transform.DOKill();
         GetComponent<BoxCollider2D>().enabled=false;

@@ -80,10 +80,10 @@ public class FlyingController:EnemyController
 	public override void DieAnim (GameObject partAnim, float timeAnim, float rotateAnim, float jumpPowerAnim, float directionAnim)
 	{
 		// Each part falls to y = -7 and despawns itself when its jump ends.
-		partAnim.GetComponent<Transform> ().transform.DOJump (new Vector2 (directionAnim, -7), jumpPowerAnim, 1, timeAnim).SetEase (Ease.Linear).OnComplete (() => {
+		partAnim.transform.DOJump (new Vector2 (directionAnim, -7), jumpPowerAnim, 1, timeAnim).SetEase (Ease.Linear).OnComplete (() => {
 			partAnim.Despawn ();
 		});
-		partAnim.GetComponent<Transform> ().transform.DORotate (new Vector3 (0f, 0f, rotateAnim), timeAnim, RotateMode.LocalAxisAdd);
+		partAnim.transform.DORotate (new Vector3 (0f, 0f, rotateAnim), timeAnim, RotateMode.LocalAxisAdd);
 	}
 
 	public override void Update ()

@@ -62,7 +62,7 @@ public class GameManager : ScreenController {
         // The next character, wrapping to the first after the last.
         DataManager.Instance.SelectedCharacterIndex = (DataManager.Instance.SelectedCharacterIndex + 1) % CharacterSetting.Instance.Character.Length;
         characterObj = Instantiate(CharacterSetting.Instance.Character[DataManager.Instance.SelectedCharacterIndex].CharacterPrefab);
-        characterObj.GetComponent<Transform>().transform.SetParent(CharacterTransform.transform, false);
+        characterObj.transform.SetParent(CharacterTransform, false);
     }
 
     void OnDestroy() {
@@ -81,14 +81,14 @@ public class GameManager : ScreenController {
     {
         SpawnEff();
         characterObj = Instantiate(CharacterSetting.Instance.Character[DataManager.Instance.SelectedCharacterIndex].CharacterPrefab);
-        characterObj.GetComponent<Transform>().transform.SetParent(CharacterTransform.transform, false);
+        characterObj.transform.SetParent(CharacterTransform, false);
     }
 
     void Replay()
     {
         SpawnEff();
         characterObj = Instantiate(CharacterSetting.Instance.Character[DataManager.Instance.SelectedCharacterIndex].CharacterPrefab);  
-        characterObj.GetComponent<Transform>().transform.SetParent(CharacterTransform.transform, false);
+        characterObj.transform.SetParent(CharacterTransform, false);
     }
 
     void SpawnEff()
@@ -97,11 +97,9 @@ public class GameManager : ScreenController {
         // effect.
         weatherEff = null;
 
-        int index;
-
         // The index is drawn from the length of Backgrounds but used to index Maps, so Maps needs
         // at least as many entries as Backgrounds.
-        index = UnityEngine.Random.Range(0, AppSetting.Instance.Backgrounds.Length);
+        int index = UnityEngine.Random.Range(0, AppSetting.Instance.Backgrounds.Length);
 
         Map.GetComponent<SpriteRenderer>().sprite = AppSetting.Instance.Maps[index].Map;
         Ground.GetComponent<SpriteRenderer>().sprite = AppSetting.Instance.Maps[index].Ground;

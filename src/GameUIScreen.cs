@@ -219,7 +219,7 @@ public class GameUIScreen : ScreenController
 
                     SoundController.Instance.SkillCooldownCompleted();
 
-                    cooldownCompletedEff.transform.SetParent(SpecialAttack.GetComponent<Transform>().transform, false);
+                    cooldownCompletedEff.transform.SetParent(SpecialAttack.transform, false);
                     EffSpecialAttack1.SetActive(true);
                     checkSpecialAttack = true;
                 });

@@ -109,7 +109,7 @@ public class GarenCharacter : PlayerController
         // event the attack animation fires.
         if (numberLeftHit == 0)
         {
-            this.SendMessage(new AttackDelayMsg());;  //garen animation delay
+            this.SendMessage(new AttackDelayMsg());  //garen animation delay
             StartCoroutine(DelayAnimation());
             SoundController.Instance.MissAttack();
         }
@@ -165,7 +165,7 @@ public class GarenCharacter : PlayerController
 
         if (numberRightHit == 0)
         {
-            this.SendMessage(new AttackDelayMsg());;
+            this.SendMessage(new AttackDelayMsg());
             StartCoroutine(DelayAnimation());
             SoundController.Instance.MissAttack();
         }
@@ -180,7 +180,7 @@ public class GarenCharacter : PlayerController
             // of the animation.
             AppSetting.Instance.checkSkill = true;
             SoundController.Instance.DemaciaBoy();
-            this.SendMessage(new SkillDelayMsg(0));;
+            this.SendMessage(new SkillDelayMsg(0));
             skeletonAnimation.state.SetAnimation(0, SkillAnimation, false);
             skeletonAnimation.state.GetCurrent(0).Complete += trackEntry =>
             {
@@ -198,9 +198,9 @@ public class GarenCharacter : PlayerController
         if (e.Data.Name == "skill")
         {
             SoundController.Instance.TurnOnStormSound();
-            this.SendMessage(new SpecialAttackMsg());;
+            this.SendMessage(new SpecialAttackMsg());
             PoolingMasterExtensions.Spawn(SkillEff, transform, false);
-            this.SendMessage(new SkillDelayMsg(1));;
+            this.SendMessage(new SkillDelayMsg(1));
             AppSetting.Instance.checkSkill = false;
         }
     }
@@ -243,8 +243,8 @@ public class GarenCharacter : PlayerController
     {
         // DOJump lands each piece at world point (directionAnim, -7), below the screen, then
         // returns it to the pool.
-        partAnim.transform.GetComponent<Transform>()
-            .transform.DOJump(new Vector2(directionAnim, -7), jumpPowerAnim, 1, timeAnim)
+        partAnim.transform
+            .DOJump(new Vector2(directionAnim, -7), jumpPowerAnim, 1, timeAnim)
             .SetEase(Ease.Linear)
             .OnComplete(() =>
             {
@@ -253,8 +253,8 @@ public class GarenCharacter : PlayerController
 
         // LocalAxisAdd spins the piece by a random 360 to 999 degrees on top of its current
         // rotation.
-        partAnim.transform.GetComponent<Transform>()
-            .transform.DORotate(new Vector3(0, 0, rotateAnim), timeAnim, RotateMode.LocalAxisAdd);
+        partAnim.transform
+            .DORotate(new Vector3(0, 0, rotateAnim), timeAnim, RotateMode.LocalAxisAdd);
     }
 
     //giam mau

@@ -44,13 +44,13 @@ public class HomeDialog : DialogController
         if (CharacterSetting.Instance.Character[DataManager.Instance.SelectedCharacterIndex].unlockCharacter)
         {
             characterUIObj = CharacterSetting.Instance.Character[DataManager.Instance.SelectedCharacterIndex].CharacterUIPrefab.Spawn();
-            characterUIObj.GetComponent<Transform>().transform.SetParent(SelectedCharacter.transform, false);
+            characterUIObj.transform.SetParent(SelectedCharacter, false);
         }
         else
         {
             DataManager.Instance.SelectedCharacterIndex = 0;
-            characterUIObj = (GameObject)Instantiate(CharacterSetting.Instance.Character[0].CharacterUIPrefab);
-            characterUIObj.GetComponent<Transform>().transform.SetParent(SelectedCharacter.transform, false);
+            characterUIObj = Instantiate(CharacterSetting.Instance.Character[0].CharacterUIPrefab);
+            characterUIObj.transform.SetParent(SelectedCharacter, false);
         }
 
     }
@@ -247,8 +247,8 @@ public class HomeDialog : DialogController
         {
             Destroy(characterUIObj);
             DataManager.Instance.SelectedCharacterIndex += 1;
-            characterUIObj = (GameObject)Instantiate(CharacterSetting.Instance.Character[DataManager.Instance.SelectedCharacterIndex].CharacterUIPrefab);
-            characterUIObj.GetComponent<Transform>().transform.SetParent(SelectedCharacter.transform, false);
+            characterUIObj = Instantiate(CharacterSetting.Instance.Character[DataManager.Instance.SelectedCharacterIndex].CharacterUIPrefab);
+            characterUIObj.transform.SetParent(SelectedCharacter, false);
             checkUnlockCharacter(DataManager.Instance.SelectedCharacterIndex);
         }
 
@@ -281,8 +281,8 @@ public class HomeDialog : DialogController
         {
             Destroy(characterUIObj);
             DataManager.Instance.SelectedCharacterIndex -= 1;
-            characterUIObj = (GameObject)Instantiate(CharacterSetting.Instance.Character[DataManager.Instance.SelectedCharacterIndex].CharacterUIPrefab);
-            characterUIObj.GetComponent<Transform>().transform.SetParent(SelectedCharacter.transform, false);
+            characterUIObj = Instantiate(CharacterSetting.Instance.Character[DataManager.Instance.SelectedCharacterIndex].CharacterUIPrefab);
+            characterUIObj.transform.SetParent(SelectedCharacter, false);
             checkUnlockCharacter(DataManager.Instance.SelectedCharacterIndex);
         }
 

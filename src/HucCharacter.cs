@@ -100,7 +100,7 @@ public class HucCharacter : PlayerController
         {
             if (numberLeftHit == 0)
             {
-                this.SendMessage(new AttackDelayMsg());;
+                this.SendMessage(new AttackDelayMsg());
                 StartCoroutine(DelayAnimation());
                 SoundController.Instance.MissPunch();
             }
@@ -157,7 +157,7 @@ public class HucCharacter : PlayerController
         {
             if (numberRightHit == 0)
             {
-                this.SendMessage(new AttackDelayMsg());;
+                this.SendMessage(new AttackDelayMsg());
                 StartCoroutine(DelayAnimation());
                 SoundController.Instance.MissPunch();
             }
@@ -173,7 +173,7 @@ public class HucCharacter : PlayerController
         if (HP > 0)
         {
             AppSetting.Instance.checkSkill = true;
-            this.SendMessage(new SkillDelayMsg(0));;
+            this.SendMessage(new SkillDelayMsg(0));
 
             //xoay
             skeletonAnimation.state.SetAnimation(0, skillUpAnimation, false);
@@ -213,7 +213,7 @@ public class HucCharacter : PlayerController
         if (e.Data.Name == "left skill")
         {
             this.SendMessage(new SkillDelayMsg(1));
-            this.SendMessage(new SpecialAttackMsg());;
+            this.SendMessage(new SpecialAttackMsg());
             SoundController.Instance.TurnOnEarthQuake2Sound();
         }
     }

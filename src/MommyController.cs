@@ -95,8 +95,8 @@ public class MommyController : EnemyController, IDespawnHandler
 	/// </summary>
 	public override void DieAnim (GameObject partAnim, float timeAnim, float rotateAnim, float jumpPowerAnim, float directionAnim)
 	{
-		partAnim.GetComponent<Transform> ().transform.DOJump (new Vector2 (directionAnim, -7), jumpPowerAnim, 1, timeAnim).SetEase (Ease.Linear);
-		partAnim.GetComponent<Transform> ().transform.DORotate (new Vector3 (0f, 0f, rotateAnim), timeAnim, RotateMode.LocalAxisAdd);
+		partAnim.transform.DOJump (new Vector2 (directionAnim, -7), jumpPowerAnim, 1, timeAnim).SetEase (Ease.Linear);
+		partAnim.transform.DORotate (new Vector3 (0f, 0f, rotateAnim), timeAnim, RotateMode.LocalAxisAdd);
 	}
 
 	public override void OnInitialized ()
@@ -329,11 +329,11 @@ public class MommyStateDied : IStateMonmyEnemy
 			// Raw quaternion (0,180,0,0) is normalised by Unity to a 180-degree turn about Y.
 			enemy.head.transform.rotation = new Quaternion (0, 180, 0, 0);
 			enemy.head.transform.localPosition = new Vector3 (-0.02f, 0.884f, 0);
-			(enemy).DieAnim (enemy.head, speedAnim, rotateAnim, jumpPowerAnim, distanceExlpode);
+			enemy.DieAnim (enemy.head, speedAnim, rotateAnim, jumpPowerAnim, distanceExlpode);
 		}
 		if (enemy.destination < 0) {
 			enemy.head.transform.localPosition = new Vector3 (-0.02f, 0.884f, 0);
-			(enemy).DieAnim (enemy.head, speedAnim, rotateAnim, jumpPowerAnim, -distanceExlpode);
+			enemy.DieAnim (enemy.head, speedAnim, rotateAnim, jumpPowerAnim, -distanceExlpode);
 		}
 		enemy.SendMessage (new KilledEnemyMsg (enemy));
 	}

@@ -284,12 +284,12 @@ public class PoppyController : PlayerController
 
     void DieAnim(GameObject partAnim, float timeAnim, float rotateAnim, float jumpPowerAnim, float directionAnim)
     {
-        (partAnim.GetComponent<Transform>().transform.DOJump(new Vector2(directionAnim, -7), jumpPowerAnim, 1, timeAnim, false).SetEase(Ease.Linear).SetEase(Ease.Linear)).OnComplete(() =>
+        partAnim.transform.DOJump(new Vector2(directionAnim, -7), jumpPowerAnim, 1, timeAnim, false).SetEase(Ease.Linear).OnComplete(() =>
         {
             partAnim.Despawn();
         });
 
-        partAnim.GetComponent<Transform>().transform.DORotate(new Vector3(0f, 0f, rotateAnim), timeAnim, RotateMode.LocalAxisAdd);
+        partAnim.transform.DORotate(new Vector3(0f, 0f, rotateAnim), timeAnim, RotateMode.LocalAxisAdd);
     }
 
     public override void DecreaseHP()
@@ -337,7 +337,7 @@ public class PoppyController : PlayerController
             this.SendMessage(new AttackDelayMsg());
             skeletonAnimation.state.SetAnimation(0, Idle2Animation, true);
             //Jump up
-            (transform.DOJump(new Vector3(0, -8, 0), 4, 1, 1f, false).SetEase(Ease.OutQuad)).OnComplete(() =>
+            transform.DOJump(new Vector3(0, -8, 0), 4, 1, 1f, false).SetEase(Ease.OutQuad).OnComplete(() =>
             {
                 // The message is sent before Destroy, while this object still exists to act as the
                 // sender.

@@ -42,6 +42,6 @@ public class SelfDestruct : MonoBehaviour, IDespawnHandler, ISpawnHandler {
     }
     void OnDespawn()
     {
-        this.RemoveListener<BackToHomeMsg>((HandleDespawn));
+        this.RemoveListener<BackToHomeMsg>(HandleDespawn);
     }
 }

@@ -23,7 +23,7 @@ public class ShadowController:EnemyController
 	{
 		base.OnInitialized ();
 		transform.DOMoveX (destination, 4).SetEase (Ease.Linear).OnComplete (() => {
-			this.SendMessage<KilledEnemyMsg>(new KilledEnemyMsg(this));
+			this.SendMessage(new KilledEnemyMsg(this));
 			ForceKill ();
 		});
 	}

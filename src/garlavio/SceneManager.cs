@@ -332,7 +332,7 @@ namespace garlavio
         public void AddToUIPool(GameObject obj)
         {
             obj.SetActive(false);
-            obj.transform.SetParent(UIPool.transform, false);
+            obj.transform.SetParent(UIPool, false);
         }
 
         public void DismissDialog(string name, object result = null, System.Action callback = null)

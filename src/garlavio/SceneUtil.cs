@@ -10,7 +10,7 @@ namespace garlavio
         /// </summary>
         public static RectTransform CreateFullRectTransform(string name)
         {
-            RectTransform scnObject = new GameObject() { name = name }.AddComponent(typeof(RectTransform)) as RectTransform;
+            RectTransform scnObject = new GameObject() { name = name }.AddComponent<RectTransform>();
             scnObject.SetParent(SceneManager.Instance.Canvas.transform, false);
 
             scnObject.anchoredPosition = Vector2.zero;
