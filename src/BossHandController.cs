@@ -14,11 +14,11 @@ public class BossHandController : MonoBehaviour,PlayerAttack,IDespawnHandler,ISp
     public float posCanAttack;
     public float posCantAttack;
     public float destination;
-    bool checkFirstApplyDame;
+    bool checkFirstApplyDamage;
     bool checkSpawn;
     bool checkAttack;
 
-    Sequence myS;
+    Sequence recoilSequence;
 
     /// <summary>
     /// Priority 1000, compared with -1 elsewhere, so it runs in a different order from other
@@ -30,9 +30,9 @@ public class BossHandController : MonoBehaviour,PlayerAttack,IDespawnHandler,ISp
         transform.DOKill();
         checkAttack=false;
         // A killed sequence takes no more tweens, so each recoil gets a new one.
-        myS.Kill();
-        myS=DOTween.Sequence();
-        myS.Append(transform.DOMoveX(posCantAttack,.2f).SetEase(Ease.OutQuad)).Append(transform.DOMoveX(startPos,.2f).SetDelay(0.5f).SetEase(Ease.OutQuad));
+        recoilSequence.Kill();
+        recoilSequence=DOTween.Sequence();
+        recoilSequence.Append(transform.DOMoveX(posCantAttack,.2f).SetEase(Ease.OutQuad)).Append(transform.DOMoveX(startPos,.2f).SetDelay(0.5f).SetEase(Ease.OutQuad));
         
         HitEff();
 
@@ -73,10 +73,10 @@ public class BossHandController : MonoBehaviour,PlayerAttack,IDespawnHandler,ISp
         // checkSpawn stays true and is never cleared here, so it gates AttackPlayer only until the
         // first spawn.
         checkSpawn=true;
-        myS=DOTween.Sequence();
-        myS.Play();
+        recoilSequence=DOTween.Sequence();
+        recoilSequence.Play();
 
-        checkFirstApplyDame=true;
+        checkFirstApplyDamage=true;
         checkAttack=false;
         this.AddListener<SpecialAttackMsg>(HandleSpecialAttackMsg,1000);
         this.AddListener<SkillDelayMsg>(HandleSkillDelayMsg,-1);
@@ -133,12 +133,12 @@ public class BossHandController : MonoBehaviour,PlayerAttack,IDespawnHandler,ISp
         HitEff();
         transform.DOKill();
         int rd = UnityEngine.Random.Range(0,2);
-        if(rd==1&&checkFirstApplyDame)
+        if(rd==1&&checkFirstApplyDamage)
         {
-            checkFirstApplyDame=false;
-            myS.Kill();
-            myS=DOTween.Sequence();
-            myS.Append(transform.DOMoveX(posCanAttack,.2f).SetEase(Ease.OutQuad)).Append(transform.DOMoveX(startPos,.2f).SetDelay(0.5f).SetEase(Ease.OutQuad).OnComplete(()=>{
+            checkFirstApplyDamage=false;
+            recoilSequence.Kill();
+            recoilSequence=DOTween.Sequence();
+            recoilSequence.Append(transform.DOMoveX(posCanAttack,.2f).SetEase(Ease.OutQuad)).Append(transform.DOMoveX(startPos,.2f).SetDelay(0.5f).SetEase(Ease.OutQuad).OnComplete(()=>{
         
             StartCoroutine(ReadyToAttack());
     
@@ -146,20 +146,20 @@ public class BossHandController : MonoBehaviour,PlayerAttack,IDespawnHandler,ISp
         }
         else if(rd==0)
         {
-            myS.Kill();
-            myS=DOTween.Sequence();
-            myS.Append(transform.DOMoveX(posCantAttack,.2f).SetEase(Ease.OutQuad)).Append(transform.DOMoveX(startPos,.2f).SetDelay(0.5f).SetEase(Ease.OutQuad).OnComplete(()=>{
+            recoilSequence.Kill();
+            recoilSequence=DOTween.Sequence();
+            recoilSequence.Append(transform.DOMoveX(posCantAttack,.2f).SetEase(Ease.OutQuad)).Append(transform.DOMoveX(startPos,.2f).SetDelay(0.5f).SetEase(Ease.OutQuad).OnComplete(()=>{
         
             StartCoroutine(ReadyToAttack());
     
                 }));
         }
-        else if(rd==1&&checkFirstApplyDame==false)
+        else if(rd==1&&checkFirstApplyDamage==false)
         {
-            checkFirstApplyDame=true;
-            myS.Kill();
-            myS=DOTween.Sequence();
-            myS.Append(transform.DOMoveX(posCantAttack,.2f).SetEase(Ease.OutQuad)).Append(transform.DOMoveX(startPos,.2f).SetDelay(0.5f).SetEase(Ease.OutQuad).OnComplete(()=>{
+            checkFirstApplyDamage=true;
+            recoilSequence.Kill();
+            recoilSequence=DOTween.Sequence();
+            recoilSequence.Append(transform.DOMoveX(posCantAttack,.2f).SetEase(Ease.OutQuad)).Append(transform.DOMoveX(startPos,.2f).SetDelay(0.5f).SetEase(Ease.OutQuad).OnComplete(()=>{
         
             StartCoroutine(ReadyToAttack());
     
@@ -177,7 +177,7 @@ public class BossHandController : MonoBehaviour,PlayerAttack,IDespawnHandler,ISp
      /// </summary>
      public void OnDespawn()
      {
-         myS.Kill();
+         recoilSequence.Kill();
         transform.DOKill();
          StopAllCoroutines();
         this.RemoveListener<SpecialAttackMsg>(HandleSpecialAttackMsg);

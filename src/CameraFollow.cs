@@ -3,12 +3,12 @@ using garlavio;
 
 public class ShakeCameraMsg
 {
-    public float shakeStreng;
+    public float shakeStrength;
     public float shakeTime;
 
-    public ShakeCameraMsg(float shakeStreng, float shakeTime)
+    public ShakeCameraMsg(float shakeStrength, float shakeTime)
     {
-        this.shakeStreng = shakeStreng;
+        this.shakeStrength = shakeStrength;
         this.shakeTime = shakeTime;
     }
 }
@@ -28,7 +28,7 @@ public class CameraFollow : MonoBehaviour {
     }
     void HandleShakeCamera(ShakeCameraMsg msg, object sender)
     {
-        ShakeCamera(msg.shakeStreng, msg.shakeTime);
+        ShakeCamera(msg.shakeStrength, msg.shakeTime);
     }
     void Update()
     {

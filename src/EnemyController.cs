@@ -177,7 +177,7 @@ public class EnemyController : MonoBehaviour,PlayerAttack,ISpawnHandler,IDespawn
         
     }
 
-    void DespawnEnemy(TrackEntry ss)
+    void DespawnEnemy(TrackEntry trackEntry)
     {
         gameObject.Despawn();
 

@@ -46,7 +46,7 @@ public class FlyingController:EnemyController
 		float speedAnim = Random.Range (0.7f, 0.9f);
 		float rotateAnim = Random.Range (180, 760);
 		float jumpPowerAnim = Random.Range (5, 7);
-		float distanceExlpode = Random.Range (1f, 5f);
+		float distanceExplode = Random.Range (1f, 5f);
 		GameObject part1 = animDie1.Spawn (transform.parent);
 		GameObject part2 = animDie2.Spawn (transform.parent);
 		part1.transform.position = transform.position;
@@ -55,12 +55,12 @@ public class FlyingController:EnemyController
 		hitExplosion.transform.position = part1.transform.position;
 		// A destination of exactly zero spawns both parts and the effect but leaves them still.
 		if (destination > 0) {
-			DieAnim (part1, speedAnim, rotateAnim, jumpPowerAnim, distanceExlpode);
+			DieAnim (part1, speedAnim, rotateAnim, jumpPowerAnim, distanceExplode);
 			// The second part lands 1 to 2 units further out, so the two halves separate.
-			DieAnim (part2, speedAnim, rotateAnim, jumpPowerAnim, distanceExlpode + Random.Range (1f, 2f));
+			DieAnim (part2, speedAnim, rotateAnim, jumpPowerAnim, distanceExplode + Random.Range (1f, 2f));
 		} else if (destination < 0) {
-			DieAnim (part1, speedAnim, rotateAnim, jumpPowerAnim, -distanceExlpode);
-			DieAnim (part2, speedAnim, rotateAnim, jumpPowerAnim, -distanceExlpode - Random.Range (1f, 2f));
+			DieAnim (part1, speedAnim, rotateAnim, jumpPowerAnim, -distanceExplode);
+			DieAnim (part2, speedAnim, rotateAnim, jumpPowerAnim, -distanceExplode - Random.Range (1f, 2f));
 		}
 		this.SendMessage (new KilledEnemyMsg (this));
 		ForceKill ();

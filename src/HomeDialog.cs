@@ -18,7 +18,7 @@ public class HomeDialog : DialogController
 
 
     GameObject characterUIObj;
-    int characterLenght;
+    int characterLength;
     [SerializeField]
     Text currentRank;
     [SerializeField]
@@ -26,8 +26,8 @@ public class HomeDialog : DialogController
 
     Image UfoImg;
 
-    Sequence BtnSeq;
     Sequence ufoSeq;
+    Sequence monsterIconSeq;
 
     void Start()
     {
@@ -35,7 +35,7 @@ public class HomeDialog : DialogController
         UfoImg = UfoRT.GetComponent<Image>();
         // Index 0 is always unlocked, so the fallback below always lands on a playable character.
         DataManager.Instance.checkUnlockHucCharacter = true;
-        characterLenght = CharacterSetting.Instance.Character.Length;
+        characterLength = CharacterSetting.Instance.Character.Length;
         // These three assignments assume at least three entries in Character.
         CharacterSetting.Instance.Character[0].unlockCharacter = DataManager.Instance.checkUnlockHucCharacter;
         CharacterSetting.Instance.Character[1].unlockCharacter = DataManager.Instance.checkUnlockHammerCharacter;
@@ -116,8 +116,8 @@ public class HomeDialog : DialogController
         UfoRT.DOKill();
         MonsterIconRT.DOKill();
         StartBtn.DOKill();
-        BtnSeq.Kill();
         ufoSeq.Kill();
+        monsterIconSeq.Kill();
         return 0;
     }
 
@@ -205,23 +205,23 @@ public class HomeDialog : DialogController
     void HomeAnimation()
     {
 
-        BtnSeq = DOTween.Sequence();
         ufoSeq = DOTween.Sequence();
+        monsterIconSeq = DOTween.Sequence();
 
         // The start button pulses forever, starting 3 seconds after the dialog opens.
         StartBtn.DOScale(new Vector2(1.05f, 1.05f), 0.5f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InBounce).SetDelay(3f);
         // One pass rocks the UFO four times, 3 seconds each, after a 3-second delay; the sequence
         // then repeats forever.
-        BtnSeq.Append(UfoRT.DORotate(new Vector3(1f, 1f, -10), 3f).SetLoops(4, LoopType.Yoyo).SetEase(Ease.InOutCubic).SetDelay(3f)
+        ufoSeq.Append(UfoRT.DORotate(new Vector3(1f, 1f, -10), 3f).SetLoops(4, LoopType.Yoyo).SetEase(Ease.InOutCubic).SetDelay(3f)
         );
 
-        BtnSeq.SetLoops(-1, LoopType.Yoyo);
-
-
-        ufoSeq.Append(MonsterIconRT.DORotate(new Vector3(1f, 1f, -13), 3f).SetLoops(2, LoopType.Yoyo).SetEase(Ease.InOutCubic).SetDelay(1f));
-
-
         ufoSeq.SetLoops(-1, LoopType.Yoyo);
+
+
+        monsterIconSeq.Append(MonsterIconRT.DORotate(new Vector3(1f, 1f, -13), 3f).SetLoops(2, LoopType.Yoyo).SetEase(Ease.InOutCubic).SetDelay(1f));
+
+
+        monsterIconSeq.SetLoops(-1, LoopType.Yoyo);
     }
 
     public void OnClickedStart()
@@ -243,7 +243,7 @@ public class HomeDialog : DialogController
     {
        
         // The index stays within 0 to length-1, so the button does nothing on the last character.
-        if (DataManager.Instance.SelectedCharacterIndex < characterLenght-1 && DataManager.Instance.SelectedCharacterIndex >= 0)
+        if (DataManager.Instance.SelectedCharacterIndex < characterLength-1 && DataManager.Instance.SelectedCharacterIndex >= 0)
         {
             Destroy(characterUIObj);
             DataManager.Instance.SelectedCharacterIndex += 1;
@@ -277,7 +277,7 @@ public class HomeDialog : DialogController
     {
       
         // The index stays within 0 to length-1, so the button does nothing on the first character.
-        if (DataManager.Instance.SelectedCharacterIndex <= characterLenght -1 && DataManager.Instance.SelectedCharacterIndex > 0)
+        if (DataManager.Instance.SelectedCharacterIndex <= characterLength -1 && DataManager.Instance.SelectedCharacterIndex > 0)
         {
             Destroy(characterUIObj);
             DataManager.Instance.SelectedCharacterIndex -= 1;

@@ -30,7 +30,7 @@ public class MommyController : EnemyController, IDespawnHandler
 	[HideInInspector]
 	public GameObject head;
 
-	private IStateMonmyEnemy currentStateMommy;
+	private IStateMommyEnemy currentStateMommy;
 
 	public MommyStateAttack stateAttack;
 	public MommyStateStand stateStand;
@@ -140,7 +140,7 @@ public class MommyController : EnemyController, IDespawnHandler
 
 }
 
-public class MommyStateStand : IStateMonmyEnemy
+public class MommyStateStand : IStateMommyEnemy
 {
 	private MommyController enemy;
 
@@ -169,7 +169,7 @@ public class MommyStateStand : IStateMonmyEnemy
 	}
 }
 
-public class MommyStateMove : IStateMonmyEnemy
+public class MommyStateMove : IStateMommyEnemy
 {
 	private MommyController enemy;
 
@@ -242,7 +242,7 @@ public class MommyStateMove : IStateMonmyEnemy
 	}
 }
 
-public class MommyStateAttack : IStateMonmyEnemy
+public class MommyStateAttack : IStateMommyEnemy
 {
 	private MommyController enemy;
 
@@ -272,7 +272,7 @@ public class MommyStateAttack : IStateMonmyEnemy
 
 }
 
-public class MommyStateFall : IStateMonmyEnemy
+public class MommyStateFall : IStateMommyEnemy
 {
 	private MommyController enemy;
 
@@ -298,7 +298,7 @@ public class MommyStateFall : IStateMonmyEnemy
 	}
 }
 
-public class MommyStateDied : IStateMonmyEnemy
+public class MommyStateDied : IStateMommyEnemy
 {
 	private MommyController enemy;
 
@@ -321,7 +321,7 @@ public class MommyStateDied : IStateMonmyEnemy
 		float speedAnim = UnityEngine.Random.Range (0.7f, 0.9f);
 		float rotateAnim = UnityEngine.Random.Range (180, 760);
 		float jumpPowerAnim = UnityEngine.Random.Range (6, 8);
-		float distanceExlpode = UnityEngine.Random.Range (2f, 5f);
+		float distanceExplode = UnityEngine.Random.Range (2f, 5f);
 
 		// The head is parented to the enemy, so it moves with the body until the tween takes over.
 		enemy.head = enemy.HeadPrefab.Spawn (enemy.transform);
@@ -329,16 +329,16 @@ public class MommyStateDied : IStateMonmyEnemy
 			// Raw quaternion (0,180,0,0) is normalised by Unity to a 180-degree turn about Y.
 			enemy.head.transform.rotation = new Quaternion (0, 180, 0, 0);
 			enemy.head.transform.localPosition = new Vector3 (-0.02f, 0.884f, 0);
-			enemy.DieAnim (enemy.head, speedAnim, rotateAnim, jumpPowerAnim, distanceExlpode);
+			enemy.DieAnim (enemy.head, speedAnim, rotateAnim, jumpPowerAnim, distanceExplode);
 		}
 		if (enemy.destination < 0) {
 			enemy.head.transform.localPosition = new Vector3 (-0.02f, 0.884f, 0);
-			enemy.DieAnim (enemy.head, speedAnim, rotateAnim, jumpPowerAnim, -distanceExlpode);
+			enemy.DieAnim (enemy.head, speedAnim, rotateAnim, jumpPowerAnim, -distanceExplode);
 		}
 		enemy.SendMessage (new KilledEnemyMsg (enemy));
 	}
 
-	void DespawnEnemy (TrackEntry ss)
+	void DespawnEnemy (TrackEntry trackEntry)
 	{
 		enemy.gameObject.Despawn ();
 		enemy.head.Despawn ();
@@ -355,7 +355,7 @@ public enum StateMommyEnemy
     Died
 }
 
-public interface IStateMonmyEnemy
+public interface IStateMommyEnemy
 {
     void StartState ();
 }

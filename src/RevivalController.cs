@@ -117,7 +117,7 @@ public class RevivalController:EnemyController
 		skeletonAnimation.state.GetCurrent (0).Complete += DespawnEnemy;
 		this.SendMessage (new KilledEnemyMsg (this));
 	}
-	void DespawnEnemy(TrackEntry ss)
+	void DespawnEnemy(TrackEntry trackEntry)
 	{
 		ForceKill ();
 	}

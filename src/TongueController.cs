@@ -53,7 +53,7 @@ public class TongueController:EnemyController
 		float speedAnim = Random.Range (0.7f, 0.8f);
 		float rotateAnim = Random.Range (0, 480);
 		float jumpPowerAnim = Random.Range (6, 8);
-		float distanceExlpode = Random.Range (2f, 5f);
+		float distanceExplode = Random.Range (2f, 5f);
 		GameObject part1 = animDie1.Spawn (transform.parent);
 		GameObject part2 = animDie2.Spawn (transform.parent);
 		part1.transform.position = transform.position;
@@ -67,11 +67,11 @@ public class TongueController:EnemyController
 			part2.transform.rotation = new Quaternion (0, 180, 0, 0);
 			// With distance 2 to 5, part one lands between x = 1 and -2 of its offset while part
 			// two flies the other way.
-			DieAnim (part1, speedAnim, rotateAnim, jumpPowerAnim, -distanceExlpode + 3);
-			DieAnim (part2, speedAnim, rotateAnim, jumpPowerAnim + Random.Range (0, 2), distanceExlpode);
+			DieAnim (part1, speedAnim, rotateAnim, jumpPowerAnim, -distanceExplode + 3);
+			DieAnim (part2, speedAnim, rotateAnim, jumpPowerAnim + Random.Range (0, 2), distanceExplode);
 		} else if (destination < 0) {
-			DieAnim (part1, speedAnim, rotateAnim, jumpPowerAnim, distanceExlpode - 3);
-			DieAnim (part2, speedAnim, rotateAnim, jumpPowerAnim + Random.Range (0, 2), -distanceExlpode);
+			DieAnim (part1, speedAnim, rotateAnim, jumpPowerAnim, distanceExplode - 3);
+			DieAnim (part2, speedAnim, rotateAnim, jumpPowerAnim + Random.Range (0, 2), -distanceExplode);
 		}
 
 		this.SendMessage (new KilledEnemyMsg (this));
