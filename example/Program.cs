@@ -39,8 +39,7 @@ public static class Program
                     if (!Click(arg)) Console.WriteLine("no active, interactable button " + arg);
                     break;
                 case "key":
-                    Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
-                    Engine.Step(FrameTime);
+                    Key((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                     break;
                 case "show":
                     Console.Write(Show());
@@ -60,6 +59,13 @@ public static class Program
         {
             Engine.Step(FrameTime);
         }
+    }
+
+    /// <summary>Presses a key for one frame.</summary>
+    public static void Key(KeyCode key)
+    {
+        Engine.PressKey(key);
+        Engine.Step(FrameTime);
     }
 
     /// <summary>Clicks the active, interactable button with that name, as a player would.</summary>
@@ -104,9 +110,9 @@ public static class Program
         if (slider != null) text.AppendFormat(CultureInfo.InvariantCulture, " {0}/{1}", slider.value, slider.maxValue);
         var image = go.GetComponent<Image>();
         if (image != null && image.fillAmount < 1f) text.AppendFormat(CultureInfo.InvariantCulture, " fill {0:0.00}", image.fillAmount);
-        var sprite = go.GetComponent<SpriteRenderer>();
-        if (sprite != null && sprite.sprite != null && go.GetComponent<SkeletonAnimation>() == null) text.Append(" sprite ").Append(sprite.sprite.name);
         var skeleton = go.GetComponent<SkeletonAnimation>();
+        var sprite = go.GetComponent<SpriteRenderer>();
+        if (sprite != null && sprite.sprite != null && skeleton == null) text.Append(" sprite ").Append(sprite.sprite.name);
         if (skeleton != null) text.Append(" anim ").Append(skeleton.AnimationName).Append(" skin ").Append(skeleton.skeleton.Skin.Name);
         var hero = go.GetComponent<PlayerController>();
         if (hero != null) text.Append(" hp ").Append(hero.HP);

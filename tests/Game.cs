@@ -61,11 +61,7 @@ static class Game
         if (!Program.Click(name)) throw new InvalidOperationException("no active, interactable button " + name);
     }
 
-    public static void Key(KeyCode key)
-    {
-        Engine.PressKey(key);
-        Engine.Step(Program.FrameTime);
-    }
+    public static void Key(KeyCode key) { Program.Key(key); }
 
     /// <summary>The active object of that name, or null.</summary>
     public static GameObject Find(string name)
